@@ -224,8 +224,8 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// Reads the module-wide alarm enable type into cboAlarmMode[0]; the latch flags are read
-        /// but not shown.
+        /// Reads the module-wide alarm enable type into cboAlarmMode[0] and alarmArr; the latch
+        /// flags are read but not shown.
         /// </summary>
         public short GetAlarmDIOStatus()
         {
@@ -239,6 +239,11 @@ namespace LANNOTRA
             {
                 // enableType is used directly as the combo index, so it must be 0 to 2.
                 this.cboAlarmMode[0].SelectedIndex = enableType;
+                // The mode is module-wide, so it is every channel's mode.
+                for (int i = 0; i < this.alarmArr.Length; i++)
+                {
+                    this.alarmArr[i] = enableType;
+                }
             }
             return errCode;
         }
@@ -406,15 +411,15 @@ namespace LANNOTRA
             {
                 for (int ch = 0; ch < this.DOCh; ch++)
                 {
-                    // SelectedIndex is -1 when nothing is chosen; that is not 0, so it would index
-                    // alarmType at -1.
+                    // SelectedIndex is -1 when nothing is chosen; then no mode is sent and the
+                    // module keeps its own.
                     chAlarmMode = (short)this.cboAlarmMode[ch].SelectedIndex;
                     if (chAlarmMode == 0)
                     {
                         cmd = new CmdDebug("DisableAI_ChAlarm_" + ch.ToString());
                         errCode = AIProtocol.DisableAI_ChAlarm(this.gIO, ref cmd, (short)ch);
                     }
-                    else
+                    else if (chAlarmMode > 0)
                     {
                         cmd = new CmdDebug("EnableAI_ChAlarmMode_" + ch.ToString());
                         errCode = AIProtocol.EnableAI_ChAlarmMode(this.gIO, ref cmd, (short)ch, alarmType[chAlarmMode]);
@@ -429,7 +434,7 @@ namespace LANNOTRA
                     cmd = new CmdDebug("DisableAI_Alarm");
                     errCode = AIProtocol.DisableAI_Alarm(this.gIO, ref cmd, -1, -1);
                 }
-                else
+                else if (chAlarmMode > 0)
                 {
                     cmd = new CmdDebug("EnableSimpleAI_Alarm");
                     errCode = AIProtocol.EnableSimpleAI_Alarm(this.gIO, ref cmd, alarmType[chAlarmMode]);

@@ -81,6 +81,9 @@ namespace LANNOTRA
         [InlineData("87002", 2, new int[] { 0, 2 })]
         [InlineData("7002", 2, new int[] { 0 })]
         [InlineData("7012", 1, new int[] { 2 })]
+        // -1: a box left with nothing chosen keeps the module's mode.
+        [InlineData("87002", 2, new int[] { -1, 2 })]
+        [InlineData("7002", 2, new int[] { -1 })]
         public void SetAlarm_writes_modes_and_limits_then_shows_the_module(string id, short doCh, int[] chosen)
         {
             CIO io = Link(id, doCh, 1);
@@ -128,7 +131,7 @@ namespace LANNOTRA
                 {
                     AIProtocol.GetSimpleAI_AlarmStatus_DIO(io, ref cmd, ref mode, ref hiLatch, ref loLatch);
                 }
-                Assert.Equal(chosen[i], mode);
+                Assert.Equal((chosen[i] < 0) ? 1 : chosen[i], mode);
             }
         }
 
