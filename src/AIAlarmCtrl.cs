@@ -41,8 +41,7 @@ namespace LANNOTRA
             this.assemName = string.Empty;
             this.assemVer = string.Empty;
             this.protoVer = string.Empty;
-            Assembly assemblyProperty = Assembly.GetExecutingAssembly();
-            AssemblyName assemName = assemblyProperty.GetName();
+            AssemblyName assemName = Assembly.GetExecutingAssembly().GetName();
             this.assemName = assemName.Name;
             this.assemVer = assemName.Version.ToString();
             this.InitializeComponent();
@@ -160,7 +159,7 @@ namespace LANNOTRA
             {
                 // Loops over DOCh, not AlarmChCount, so it relies on both being equal for these
                 // IDs, as the constructor sets them.
-                for (short ch = 0; ch < this.DOCh; ch = (short)(ch + 1))
+                for (short ch = 0; ch < this.DOCh; ch++)
                 {
                     cmd = new CmdDebug("Get_Low_AlarmLimit_" + ch.ToString());
                     errCode = AIProtocol.GetSimpleAI_AlarmLimit(this.gIO, ref cmd, ch, 0, ref ldata);
@@ -171,7 +170,7 @@ namespace LANNOTRA
                         // raw 5000 with a scale of 1000 shows as 5.
                         if (this.gIO.useProtocol > 0)
                         {
-                            this.txtLLimit[ch].Text = (ldata / ((float)Var.gMEnginSize[this.channelTypeCode[ch]])).ToString();
+                            this.txtLLimit[ch].Text = (ldata / Var.gMEnginSize[this.channelTypeCode[ch]]).ToString();
                         }
                         else
                         {
@@ -184,7 +183,7 @@ namespace LANNOTRA
                     {
                         if (this.gIO.useProtocol > 0)
                         {
-                            this.txtHLimit[ch].Text = (hdata / ((float)Var.gMEnginSize[this.channelTypeCode[ch]])).ToString();
+                            this.txtHLimit[ch].Text = (hdata / Var.gMEnginSize[this.channelTypeCode[ch]]).ToString();
                         }
                         else
                         {
@@ -442,7 +441,7 @@ namespace LANNOTRA
             }
             if ((((this.ID == "7002") || (this.ID == "2002")) || (this.ID == "7003")) || ((this.ID == "7026") || (this.ID == "87002")) || (this.ID == "tAD4P2C2") || (this.ID == "XV308") || (this.ID == "XV310"))
             {
-                for (short i = 0; i < this.DOCh; i = (short)(i + 1))
+                for (short i = 0; i < this.DOCh; i++)
                 {
                     // Inverse of the read scaling: operator units times gMEnginSize give raw
                     // module values, e.g. 5 times 1000 sends 5000.
@@ -459,9 +458,9 @@ namespace LANNOTRA
                     // The high limit is written before the low one here but after it in the
                     // single-channel branch; only the last error code survives either way.
                     cmd = new CmdDebug("Set_High_AlarmLimit_" + i.ToString());
-                    errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, i, (short)this.channelTypeCode[i], 1, hdata);
+                    errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, i, this.channelTypeCode[i], 1, hdata);
                     cmd = new CmdDebug("Set_Low_AlarmLimit_" + i.ToString());
-                    errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, i, (short)this.channelTypeCode[i], 0, ldata);
+                    errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, i, this.channelTypeCode[i], 0, ldata);
                 }
             }
             else
@@ -469,9 +468,9 @@ namespace LANNOTRA
                 hdata = Utility.Str2Float(this.txtHLimit[0].Text);
                 ldata = Utility.Str2Float(this.txtLLimit[0].Text);
                 cmd = new CmdDebug("Set_Low_AlarmLimit");
-                errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, -1, (short)this.channelTypeCode[0], 0, ldata);
+                errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, -1, this.channelTypeCode[0], 0, ldata);
                 cmd = new CmdDebug("Set_High_AlarmLimit");
-                errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, -1, (short)this.channelTypeCode[0], 1, hdata);
+                errCode = AIProtocol.SetSimpleAI_AlarmLimit(this.gIO, ref cmd, -1, this.channelTypeCode[0], 1, hdata);
             }
             // Re-read after writing so the boxes reflect the module, not the typed text.
             if ((((this.ID != "7026") && (this.ID != "87002")) && ((this.ID != "tAD4P2C2") && (this.ID != "XV308"))) && (this.ID != "XV310"))
