@@ -256,20 +256,20 @@ namespace LANNOTRA
             base.SuspendLayout();
             this.lbAlarmMode.Location = new Point(10, 4);
             this.lbAlarmMode.Name = "lbAlarmMode";
-            this.lbAlarmMode.Size = new Size(0x53, 0x12);
+            this.lbAlarmMode.Size = new Size(83, 18);
             this.lbAlarmMode.Text = "Alarm Mode";
             this.lbLowAlarm.Location = new Point(230, 4);
             this.lbLowAlarm.Name = "lbLowAlarm";
-            this.lbLowAlarm.Size = new Size(0x68, 0x12);
+            this.lbLowAlarm.Size = new Size(104, 18);
             this.lbLowAlarm.Text = "Low Alarm Limit";
-            this.lbHighAlarm.Location = new Point(0x71, 4);
+            this.lbHighAlarm.Location = new Point(113, 4);
             this.lbHighAlarm.Name = "lbHighAlarm";
-            this.lbHighAlarm.Size = new Size(0x6c, 0x12);
+            this.lbHighAlarm.Size = new Size(108, 18);
             this.lbHighAlarm.Text = "High Alarm Limit";
-            this.btnSetAlarm.Location = new Point(10, 0x83);
+            this.btnSetAlarm.Location = new Point(10, 131);
             this.btnSetAlarm.Name = "btnSetAlarm";
-            this.btnSetAlarm.Size = new Size(0x4f, 0x17);
-            this.btnSetAlarm.TabIndex = 0x42;
+            this.btnSetAlarm.Size = new Size(79, 23);
+            this.btnSetAlarm.TabIndex = 66;
             this.btnSetAlarm.Text = "Set Alarm";
             this.btnSetAlarm.Click += new EventHandler(this.btnSetAlarm_Click);
             base.AutoScaleDimensions = new SizeF(96f, 96f);
@@ -279,7 +279,7 @@ namespace LANNOTRA
             base.Controls.Add(this.lbHighAlarm);
             base.Controls.Add(this.btnSetAlarm);
             base.Name = "aiAlarmCtrl";
-            base.Size = new Size(0x166, 0xb2);
+            base.Size = new Size(358, 178);
             base.ResumeLayout(false);
         }
 
@@ -289,7 +289,7 @@ namespace LANNOTRA
         /// </summary>
         private void InitUI()
         {
-            int height = 0x12;
+            int height = 18;
             // Rows stack downward from just under the header labels, with 2 px between rows.
             int top = this.lbHighAlarm.Top + this.lbHighAlarm.Height + 2;
             int space = 5;
